@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty helper class with no members.
+/// </summary>
+public class Helper
+{
+
+}
