@@ -560,7 +560,6 @@ public class Algorithms : MonoBehaviour
         Debug.Log(str2);
 
         Debug.Log("FilePath:" + FilePath + ".txt");
-        // The path is written without the .txt extension that the log line shows.
-        System.IO.File.WriteAllText(FilePath, str);
+        System.IO.File.WriteAllText(FilePath + ".txt", str);
     }
 }

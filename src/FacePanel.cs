@@ -89,19 +89,20 @@ public class FacePanel : MonoBehaviour
 
     public void NextFace()
     {
-        index++;
+        index = (index + 1) % FaceManager.Instance.GetFaceCount();
         ShowFace(index);
     }
 
     public void LastFace()
     {
-        index--;
+        int count = FaceManager.Instance.GetFaceCount();
+        index = (index + count - 1) % count;
         ShowFace(index);
     }
 
     /// <summary>
-    /// The parameter hides the field, so wrapping here does not change the stored index, which can
-    /// grow past count.
+    /// The parameter hides the field; NextFace and LastFace keep the stored index in range
+    /// themselves.
     /// </summary>
     public void ShowFace(int index)
     {
@@ -211,7 +212,7 @@ public class FacePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Buys the face shown by the stored index, which is not wrapped the way ShowFace wraps it.
+    /// Buys the face shown, which the stored index names.
     /// </summary>
     public void onClickBuy()
     {

@@ -23,8 +23,8 @@ public class MapConfigure
 
     /// <summary>
     /// Picks an entry by weight using the cumulative SumWeight values filled in by
-    /// Algorithms.Start. With weights 2 and 3, the sums are 2 and 5; a roll in 0..2 picks the first
-    /// entry, and 3..4 picks the second.
+    /// Algorithms.Start. With weights 2 and 3, the sums are 2 and 5; a roll in 0..1 picks the first
+    /// entry, and 2..4 picks the second.
     /// </summary>
     public PerMapConfigure GetRandomConfigure()
     {
@@ -34,7 +34,7 @@ public class MapConfigure
         for (int i = 0; i < ListColor.Count; i++)
         {
             PerMapConfigure perMapConfigure = ListColor[i];
-            if (perMapConfigure.SumWeight >= random)
+            if (random < perMapConfigure.SumWeight)
             {
                 return perMapConfigure;
             }

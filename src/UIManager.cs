@@ -192,6 +192,9 @@ public class UIManager : MonoBehaviour
 
     public void ShowShopPanel()
     {
+        AudioManager.SharedInstance.PlaySound("button");
+
+        UShopPanel.ShowShowPanel();
     }
 
     public void ShowGuidePanel()

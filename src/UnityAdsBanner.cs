@@ -37,6 +37,11 @@ public class UnityAdsBanner : AdsBase
 
 	}
 
+	public override void HideAd()
+	{
+		Advertisement.Banner.Hide();
+	}
+
 	public override bool IsAdReady()
 	{
 		return Advertisement.IsReady(placementId);

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace OFrameWork
+{
+    public class Log
+    {
+        public static void E(string message)
+        {
+            Debug.LogError(message);
+        }
+    }
+}

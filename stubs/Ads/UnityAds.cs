@@ -1,0 +1,103 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements, UnityEngine.Monetization): no ad network.
+// Placements are ready once Initialize has been called, a banner is only marked as shown, and a
+// shown video reports Finished at once.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityEngine.Advertisements
+{
+    public static class Advertisement
+    {
+        private static bool initialized;
+
+        public static void Initialize(string gameId, bool testMode)
+        {
+            initialized = true;
+        }
+
+        public static bool IsReady(string placementId)
+        {
+            return initialized;
+        }
+
+        public static class Banner
+        {
+            /// <summary>The placement whose banner is on screen, or null.</summary>
+            public static string Showing;
+
+            public static void Show(string placementId)
+            {
+                Showing = placementId;
+                Debug.Log("Ads: banner " + placementId + " shown");
+            }
+
+            public static void Hide()
+            {
+                Showing = null;
+                Debug.Log("Ads: banner hidden");
+            }
+        }
+    }
+}
+
+namespace UnityEngine.Monetization
+{
+    public enum ShowResult
+    {
+        Failed,
+        Skipped,
+        Finished
+    }
+
+    public delegate void ShowAdFinishCallback(ShowResult result);
+
+    public static class Monetization
+    {
+        private static bool initialized;
+
+        public static void Initialize(string gameId, bool testMode)
+        {
+            initialized = true;
+        }
+
+        public static bool IsReady(string placementId)
+        {
+            return initialized;
+        }
+
+        public static PlacementContent GetPlacementContent(string placementId)
+        {
+            return initialized ? new ShowAdPlacementContent(placementId) : null;
+        }
+    }
+
+    public class PlacementContent
+    {
+        public PlacementContent(string placementId)
+        {
+            this.placementId = placementId;
+        }
+
+        public string placementId { get; private set; }
+    }
+
+    public class ShowAdPlacementContent : PlacementContent
+    {
+        /// <summary>The placements shown, in order.</summary>
+        public static List<string> Shown = new List<string>();
+
+        public ShowAdPlacementContent(string placementId) : base(placementId)
+        {
+        }
+
+        public void Show(ShowAdFinishCallback finishCallback = null)
+        {
+            Shown.Add(placementId);
+            Debug.Log("Ads: " + placementId + " shown");
+            if (finishCallback != null)
+            {
+                finishCallback(ShowResult.Finished);
+            }
+        }
+    }
+}
