@@ -123,8 +123,11 @@ public static class GameScene
         {
             MonoBehaviour panel = (MonoBehaviour)field.GetValue(ui);
             panel.transform.SetParent(canvas.transform, false);
-            panel.gameObject.AddComponent<Animator>();
             panel.gameObject.SetActive(panel == ui.UStartPanel);
+        }
+        foreach (MonoBehaviour panel in new MonoBehaviour[] { ui.UStartPanel, ui.UModePanel, ui.ULevelPanel, ui.UCompletePanel })
+        {
+            panel.gameObject.AddComponent<Animator>();
         }
         Animator start = ui.UStartPanel.GetComponent<Animator>();
         start.AddEvent("StartToMode", 1f, "Animation_StartToMode_Complete");
@@ -152,11 +155,17 @@ public static class GameScene
         ui.UShopPanel.ListData.Add(Filled(new ShopData { RemoveAds = true, productId = "remove_ads" }));
         Nest(ui.UCompletePanel.ShowMoneyRoot, ui.UCompletePanel.CurrentMoney);
         Nest(ui.UCompletePanel.AdsMoneyRoot, ui.UCompletePanel.AdsMoney);
-        Nest(ui.UFacePanel.ModeLock, ui.UFacePanel.ModeImage);
-        Nest(ui.UFacePanel.GoldLock, ui.UFacePanel.TextUnlockGold);
-        Nest(ui.UFacePanel.StarLock, ui.UFacePanel.TextUnlockStar);
-        Nest(ui.UUnlockPanel.GetTipsRoot, ui.UUnlockPanel.TextTips);
-        Nest(ui.UUnlockPanel.GetGoldRoot, ui.UUnlockPanel.TextGold);
+        FacePanel face = ui.UFacePanel;
+        Nest(face.LockRoot, face.ModeLock.transform, face.GoldLock.transform, face.StarLock.transform);
+        Nest(face.ModeLock, face.ModeImage);
+        Nest(face.GoldLock, face.TextUnlockGold);
+        Nest(face.StarLock, face.TextUnlockStar);
+        UnlockPanel unlock = ui.UUnlockPanel;
+        unlock.BtnClose.onClick.AddListener(unlock.onClickClose);
+        Nest(unlock.UnlockRoleRoot, unlock.NameImage, unlock.RoleARoot.transform, unlock.RoleBRoot.transform, unlock.MaskLight);
+        Nest(unlock.UnlockModeRoot, unlock.ModeLogo, unlock.ModeMiddle);
+        Nest(unlock.GetTipsRoot, unlock.TipsLogo, unlock.TextTips, unlock.GetText.transform);
+        Nest(unlock.GetGoldRoot, unlock.GoldRoot.transform, unlock.TextGold);
         Make<UInputMask>("UInputMask", canvas.transform);
         Make<DebugRoot>("DebugRoot", canvas.transform);
         Make<TestManager>("TestManager", canvas.transform);

@@ -324,8 +324,8 @@ public class IGameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Once every pair is joined: the win animation, the star saved, the rate check, then
-    /// MsgComplete for UIManager.
+    /// Once every pair is joined: the win animation, the star saved, the rate check when the stars
+    /// changed, then MsgComplete for UIManager.
     /// </summary>
     private void CheckWin()
     {
@@ -346,7 +346,10 @@ public class IGameManager : MonoBehaviour
         }
 
         bool winFirst = DataManager.SaveData(mode, level - 1);
-        RateManager.Instance.ShowRate();
+        if (winFirst)
+        {
+            RateManager.Instance.ShowRate();
+        }
 
         Hashtable data = new Hashtable();
         data.Add("Mode", mode);

@@ -1,8 +1,8 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements, UnityEngine.Monetization): no ad network.
 // Placements are ready once Initialize has been called, a banner is only marked as shown, and a
-// shown video reports Finished at once.
+// shown video reports Finished at once. What an ad would show is printed.
+using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace UnityEngine.Advertisements
 {
@@ -28,13 +28,13 @@ namespace UnityEngine.Advertisements
             public static void Show(string placementId)
             {
                 Showing = placementId;
-                Debug.Log("Ads: banner " + placementId + " shown");
+                Console.WriteLine("[ads] banner " + placementId + " shown");
             }
 
             public static void Hide()
             {
                 Showing = null;
-                Debug.Log("Ads: banner hidden");
+                Console.WriteLine("[ads] banner hidden");
             }
         }
     }
@@ -93,7 +93,7 @@ namespace UnityEngine.Monetization
         public void Show(ShowAdFinishCallback finishCallback = null)
         {
             Shown.Add(placementId);
-            Debug.Log("Ads: " + placementId + " shown");
+            Console.WriteLine("[ads] " + placementId + " shown to the end");
             if (finishCallback != null)
             {
                 finishCallback(ShowResult.Finished);

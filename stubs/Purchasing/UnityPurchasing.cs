@@ -1,5 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): no store. It lists the configured products with
 // no price, answers every purchase as unpaid unless a test has set TestPays, and restores nothing.
+// What the store would show is printed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -138,7 +139,7 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(Product product)
             {
-                Debug.Log("Store: purchase " + product.definition.id + (TestPays ? " paid" : " unpaid"));
+                Console.WriteLine("[store] " + product.definition.id + (TestPays ? ": paid" : ": not paid"));
                 if (TestPays)
                 {
                     listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
@@ -156,6 +157,7 @@ namespace UnityEngine.Purchasing
 
             public void RestoreTransactions(Action<bool> callback)
             {
+                Console.WriteLine("[store] no purchases to restore");
                 callback(true);
             }
         }

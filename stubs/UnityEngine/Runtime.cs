@@ -237,15 +237,15 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Reads Application.dataPath/Resources. A Sprite or AudioClip is a blank placeholder for a
-    /// file that exists.
+    /// Reads Application.dataPath/Resources: a path names a file without its extension, and a file
+    /// with none is no asset. A Sprite or AudioClip is a blank placeholder for a file that exists.
     /// </summary>
     public static class Resources
     {
         public static T Load<T>(string path) where T : Object
         {
             string folder = Path.Combine(Engine.DataPath, "Resources", Path.GetDirectoryName(path));
-            string file = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+            string file = !Directory.Exists(folder) ? null : Directory.GetFiles(folder).FirstOrDefault(name => Path.HasExtension(name) && Path.GetFileNameWithoutExtension(name) == Path.GetFileName(path));
             if (file == null)
             {
                 return null;
