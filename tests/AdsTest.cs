@@ -16,12 +16,13 @@ public class AdsTest : SceneTest
         }
     }
 
-    private static UnityAdsInterstitial Provider(string placement, string location)
+    private static UnityAdsInterstitial Provider(string placement, string location, int weight = 0)
     {
         UnityAdsInterstitial ads = AdsMediation.Instance.gameObject.AddComponent<UnityAdsInterstitial>();
         ads.placementId = placement;
         ads.AdsLocation = location;
-        ads.Initialize();
+        ads.Weight = weight;
+        AdsMediation.Instance.ListAdsConfig[1].ListAds.Add(ads);
         return ads;
     }
 
@@ -29,13 +30,24 @@ public class AdsTest : SceneTest
     public void ProvidersShowInTurnWrappingRoundAndOnlyAtTheirLocation()
     {
         Load("Configure.GuideLevel=0");
-        AdsConfigure config = AdsMediation.Instance.ListAdsConfig[1];
-        config.ListAds.Add(Provider("video2", "Default"));
-        config.ListAds.Add(Provider("video3", "Top"));
-        config.LastShowIndex = 1;
+        Provider("video2", "Default");
+        Provider("video3", "Top");
+        AdsMediation.Instance.ListAdsConfig[1].LastShowIndex = 1;
 
         Do("TestManager.ShowInterstitial", "TestManager.UnityInterstitial", "AdsMediation.ShowInterstitial Top");
         Assert.Equal(new[] { "video2", "video", "video3" }, ShowAdPlacementContent.Shown);
+    }
+
+    [Fact]
+    public void WeightOrderShowsTheHeaviestProviderEachTime()
+    {
+        Load("Configure.GuideLevel=0");
+        Provider("light", "Default", 1);
+        Provider("heavy", "Default", 5);
+        AdsMediation.Instance.ListAdsConfig[1].ShowType = AdsShowType.Weight;
+
+        Do("AdsMediation.Initialize", "TestManager.ShowInterstitial", "TestManager.ShowInterstitial");
+        Assert.Equal(new[] { "heavy", "heavy" }, ShowAdPlacementContent.Shown);
     }
 
     [Fact]

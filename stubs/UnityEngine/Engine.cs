@@ -45,7 +45,7 @@ namespace UnityEngine
             {
                 loading = false;
             }
-            foreach (MonoBehaviour behaviour in Behaviours(roots.ToList()))
+            foreach (MonoBehaviour behaviour in Behaviours(roots))
             {
                 Wake(behaviour);
             }
@@ -55,7 +55,7 @@ namespace UnityEngine
         {
             Time.Advance(FrameTime);
             Input.BeginFrame();
-            foreach (MonoBehaviour behaviour in Behaviours(roots.ToList()))
+            foreach (MonoBehaviour behaviour in Behaviours(roots))
             {
                 if (Live(behaviour) && !behaviour.started)
                 {
@@ -63,7 +63,7 @@ namespace UnityEngine
                     Call(behaviour, "Start");
                 }
             }
-            foreach (MonoBehaviour behaviour in Behaviours(roots.ToList()))
+            foreach (MonoBehaviour behaviour in Behaviours(roots))
             {
                 if (Live(behaviour) && behaviour.started)
                 {
@@ -85,36 +85,32 @@ namespace UnityEngine
         /// <summary>Every object of the scene, depth first, inactive ones too.</summary>
         public static IEnumerable<GameObject> AllObjects()
         {
-            Stack<Transform> stack = new Stack<Transform>(roots.Select(root => root.transform).Reverse());
-            while (stack.Count > 0)
-            {
-                Transform transform = stack.Pop();
-                yield return transform.gameObject;
-                for (int i = transform.children.Count - 1; i >= 0; i--)
-                {
-                    stack.Push(transform.children[i]);
-                }
-            }
+            return Walk(roots, false);
         }
 
-        private static IEnumerable<MonoBehaviour> Behaviours(IEnumerable<GameObject> from)
+        private static List<GameObject> Walk(IEnumerable<GameObject> from, bool activeOnly)
         {
-            List<MonoBehaviour> list = new List<MonoBehaviour>();
+            List<GameObject> list = new List<GameObject>();
             Stack<Transform> stack = new Stack<Transform>(from.Select(go => go.transform).Reverse());
             while (stack.Count > 0)
             {
                 Transform transform = stack.Pop();
-                if (!transform.gameObject.activeSelfValue)
+                if (activeOnly && !transform.gameObject.activeSelfValue)
                 {
                     continue;
                 }
-                list.AddRange(transform.gameObject.components.OfType<MonoBehaviour>());
+                list.Add(transform.gameObject);
                 for (int i = transform.children.Count - 1; i >= 0; i--)
                 {
                     stack.Push(transform.children[i]);
                 }
             }
             return list;
+        }
+
+        private static List<MonoBehaviour> Behaviours(IEnumerable<GameObject> from)
+        {
+            return Walk(from, true).SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
         }
 
         private static bool Live(MonoBehaviour behaviour)
@@ -197,7 +193,11 @@ namespace UnityEngine
         {
             if (obj is GameObject go)
             {
-                go.transform.SetParent(null, false);
+                go.destroyed = true;
+                if (go.transform.parentValue != null)
+                {
+                    go.transform.parentValue.children.Remove(go.transform);
+                }
                 roots.Remove(go);
                 foreach (Transform child in go.transform.children.ToList())
                 {
