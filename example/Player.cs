@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -100,7 +101,7 @@ public class Player
             Button button = field.GetValue(component) as Button;
             if (button == null)
             {
-                output.WriteLine(words[0] + " = " + field.GetValue(component));
+                output.WriteLine(words[0] + " = " + Describe(field.GetValue(component)));
             }
             else if (button.enabled && button.gameObject.activeInHierarchy)
             {
@@ -132,6 +133,20 @@ public class Player
             Debug.LogException(e.InnerException);
             output.WriteLine(words[0] + " failed: " + e.InnerException.Message);
         }
+    }
+
+    /// <summary>A part by where it is and its size, a list item by item.</summary>
+    private static string Describe(object value)
+    {
+        if (value is Component part)
+        {
+            return part.name + " at " + part.transform.position + " scale " + part.transform.localScale;
+        }
+        if (value is IEnumerable list && !(value is string))
+        {
+            return string.Join(", ", list.Cast<object>().Select(Describe));
+        }
+        return "" + value;
     }
 
     /// <summary>

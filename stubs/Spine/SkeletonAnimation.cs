@@ -1,6 +1,7 @@
 // Stand-in for Spine's runtime (Spine.Unity.SkeletonAnimation, Spine.AnimationState): it keeps the
 // animation set on each track; nothing is drawn.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Spine
 {
@@ -24,6 +25,11 @@ namespace Spine
         public TrackEntry GetCurrent(int trackIndex)
         {
             return tracks.TryGetValue(trackIndex, out TrackEntry entry) ? entry : null;
+        }
+
+        public override string ToString()
+        {
+            return string.Join(", ", tracks.Select(track => "track " + track.Key + ": " + track.Value.AnimationName + (track.Value.Loop ? " looping" : "")));
         }
     }
 }
