@@ -15,15 +15,11 @@ namespace UnityEngine
     {
         public static float deltaTime;
         public static float unscaledDeltaTime;
-        public static float time;
-        public static int frameCount;
 
         internal static void Advance(float step)
         {
             deltaTime = step;
             unscaledDeltaTime = step;
-            time += step;
-            frameCount++;
         }
     }
 
