@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using OFrameWork;
 using Omen;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 
