@@ -84,20 +84,8 @@ namespace DG.Tweening
         }
     }
 
-    public class Tweener : Tween
+    public abstract class Tweener : Tween
     {
-        internal override void Goto(float from, float to, bool includeFrom)
-        {
-        }
-
-        internal override void Rewind()
-        {
-        }
-
-        internal override bool TargetDestroyed()
-        {
-            return false;
-        }
     }
 
     public sealed class Sequence : Tween
@@ -264,12 +252,17 @@ namespace DG.Tweening
 
         public static TweenerCore DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return new TweenerCore(target, () => new Vector3(target.color.a, 0), value => target.color = new Color(target.color.r, target.color.g, target.color.b, value.x), new Vector3(endValue, 0), duration, false);
+            return Fade(target, () => target.color, color => target.color = color, endValue, duration);
         }
 
         public static TweenerCore DOFade(this Image target, float endValue, float duration)
         {
-            return new TweenerCore(target, () => new Vector3(target.color.a, 0), value => target.color = new Color(target.color.r, target.color.g, target.color.b, value.x), new Vector3(endValue, 0), duration, false);
+            return Fade(target, () => target.color, color => target.color = color, endValue, duration);
+        }
+
+        private static TweenerCore Fade(UnityEngine.Object target, Func<Color> getter, Action<Color> setter, float endValue, float duration)
+        {
+            return new TweenerCore(target, () => new Vector3(getter().a, 0), value => setter(new Color(getter().r, getter().g, getter().b, value.x)), new Vector3(endValue, 0), duration, false);
         }
     }
 }
