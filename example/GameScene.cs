@@ -138,6 +138,7 @@ public static class GameScene
 
         ModeItem modeItem = Make<ModeItem>("ModeItem", prefabs);
         Nest(modeItem.LockRoot, modeItem.TextNeedStar);
+        Nest(modeItem.UnLockRoot, modeItem.Btn);
         ui.UModePanel.PrefabsModeItem = modeItem.gameObject;
         ui.ULevelPanel.PrefabsItem = Make<LevelItem>("LevelItem", prefabs).gameObject;
         TipsItem tipsItem = Make<TipsItem>("TipsItem", prefabs);
@@ -152,7 +153,7 @@ public static class GameScene
         ui.UShopPanel.ListData.Add(Filled(new ShopData { GoldValue = 100, productId = "coins_100" }));
         ui.UShopPanel.ListData.Add(Filled(new ShopData { GoldValue = 500, productId = "coins_500" }));
         ui.UShopPanel.ListData.Add(Filled(new ShopData { RemoveAds = true, productId = "remove_ads" }));
-        Nest(ui.UCompletePanel.ShowMoneyRoot, ui.UCompletePanel.CurrentMoney);
+        Nest(ui.UCompletePanel.ShowMoneyRoot, ui.UCompletePanel.CurrentMoney, ui.UCompletePanel.AdsMoneyRoot.transform);
         Nest(ui.UCompletePanel.AdsMoneyRoot, ui.UCompletePanel.AdsMoney);
         FacePanel face = ui.UFacePanel;
         Nest(face.LockRoot, face.ModeLock.transform, face.GoldLock.transform, face.StarLock.transform);

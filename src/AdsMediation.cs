@@ -326,8 +326,9 @@ public class AdsMediation : MonoBehaviour, IAdsApater
     public void ShowBanner(string location = "Default")
     {
         Debug.Log("ShowBanner " + guideHideAds);
-        // guideHideAds starts out true, so no banner shows until CloseGuideHide is called.
-        if (guideHideAds)
+        // guideHideAds starts out true, so no banner shows until CloseGuideHide is called; once ads
+        // are removed none shows again.
+        if (guideHideAds || removeads)
         {
             HideBanner("Default");
             return;

@@ -74,10 +74,14 @@ public class AdsTest : SceneTest
         Assert.Equal("banner", Advertisement.Banner.Showing);
         Assert.True(AdsMediation.Instance.IsInterstitialReady());
 
-        Do("DataManager.SetRemoveAd");
+        Do("DataManager.SetRemoveAd", "DataManager.SaveData Easy 5 1");
         Assert.Null(Advertisement.Banner.Showing);
         Assert.False(AdsMediation.Instance.IsInterstitialReady());
         Assert.True(AdsMediation.Instance.IsRewardedVideoReady());
+
+        Load();
+        Do("wait 1");
+        Assert.Null(Advertisement.Banner.Showing);
     }
 
     [Fact]
@@ -97,12 +101,17 @@ public class AdsTest : SceneTest
     public void RewardedVideoQuadruplesTheCoinsOfAFirstWin()
     {
         Load();
-        Do(Enumerable.Range(1, 5).Select(i => "DataManager.SaveData Easy " + i + " 1").ToArray());
+        Do(Enumerable.Range(2, 5).Select(i => "DataManager.SaveData Easy " + i + " 1").ToArray());
         Win(1, 1);
         Assert.Contains("CompletePanel TextTotalMoney=0 TextTotalStar=6 CurrentMoney=10 AdsMoney=+40 | on: ShowMoneyRoot AdsMoneyRoot", Do("show"));
-        Do("CompletePanel.onClickDoubleMoney");
+        Do("CompletePanel.onClickConinue");
+        Assert.DoesNotContain("AdsMoneyRoot", Do("show"));
+
+        Do("CompletePanel.onClickConinue", "wait 2");
+        Do(Solution(Mode.Easy, 2));
+        Do("wait 2", "CompletePanel.onClickDoubleMoney");
         Assert.Contains("CurrentMoney=50 | on: ShowMoneyRoot\n", Do("show").Replace("\r", ""));
         Do("CompletePanel.onClickConinue");
-        Assert.Equal(50, DataManager.GetGold());
+        Assert.Equal(60, DataManager.GetGold());
     }
 }

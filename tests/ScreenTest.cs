@@ -28,7 +28,9 @@ public class ScreenTest : SceneTest
         Do("UIManager.OnClickStartToMode", "wait 3");
         Assert.StartsWith("ModePanel TextStar=3\n  ModeItem TextLevel=3/10 | on: UnLockRoot\n  ModeItem TextLevel=0/5 | on: UnLockRoot\n  ModeItem TextLevel=0/5 TextNeedStar=6 | on: LockRoot\n", Do("show").Replace("\r", ""));
 
-        Do("ModeItem#3.Btn", "wait 3");
+        Assert.Equal("ModeItem#3.Btn is disabled", Do("ModeItem#3.Btn", "wait 3").Trim());
+        Assert.StartsWith("ModePanel", Do("show"));
+        Do("DataManager.SaveData Easy 3 1", "DataManager.SaveData Easy 4 1", "DataManager.SaveData Easy 5 1", "UIManager.OnClickModeToStart", "wait 3", "UIManager.OnClickStartToMode", "wait 3", "ModeItem#3.Btn", "wait 3");
         string levels = Do("show");
         Assert.StartsWith("LevelPanel TextStar=0/150", levels);
         Assert.Equal(4, levels.Split('\n').Count(line => line.Contains("LevelItem") && line.EndsWith("on: Lock")));
