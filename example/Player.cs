@@ -91,7 +91,7 @@ public class Player
         string[] typeName = target[0].Split('#');
         int n = typeName.Length > 1 ? int.Parse(typeName[1]) : 1;
         Component component = Find(typeName[0]).Skip(n - 1).FirstOrDefault();
-        Type type = component != null ? component.GetType() : typeof(UIManager).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName[0]);
+        Type type = component != null ? component.GetType() : typeof(UIManager).Assembly.GetTypes().Concat(typeof(Engine).Assembly.GetTypes()).FirstOrDefault(t => t.Name == typeName[0]);
         string[] args = words.Skip(1).ToArray();
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         FieldInfo field = target.Length < 2 ? null : type?.GetField(target[1], flags);

@@ -48,7 +48,7 @@ public class AdsMediation : MonoBehaviour, IAdsApater
         Initialize();
     }
 
-	private void OnDestory() {
+	private void OnDestroy() {
 		for (int i = ListAdsConfig.Count, length = 0; length < i; ++length) {
 			AdsConfigure adsConfigure = ListAdsConfig[length];
 			adsConfigure.SortByWeight();

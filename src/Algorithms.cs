@@ -75,6 +75,12 @@ public class Algorithms : MonoBehaviour
         {
             ColorLength = MatrixLength + 1;
         }
+        // Fewer colours would need rings past the middle row; the fewest the rings below hold is
+        // (MatrixLength + 1) / 2.
+        if (ColorLength < (MatrixLength + 1) / 2)
+        {
+            ColorLength = (MatrixLength + 1) / 2;
+        }
 
         //Dot 比 Matrix 还大一格： ColorLength==MatrixLength+1
         if (ColorLength == MatrixLength + 1)

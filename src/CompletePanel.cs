@@ -148,10 +148,14 @@ public class CompletePanel : MonoBehaviour
     {
         if (AdsMediation.Instance.IsRewardedVideoReady("Default"))
         {
-            // The callback adds the bonus without checking isReward. The ad button is hidden
+            // The bonus is added only for a video watched to the end. The ad button is hidden
             // afterwards so it can't be doubled twice.
             AdsMediation.Instance.ShowRewardedVideo("Default", (isReward, type, amount) =>
             {
+                if (!isReward)
+                {
+                    return;
+                }
                 addMoney += adsMoneyValue;
                 CurrentMoney.text = addMoney.ToString();
                 AdsMoneyRoot.SetActive(false);

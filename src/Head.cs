@@ -106,7 +106,6 @@ public class Head : MonoBehaviour
             }
             
             StayMiddle.sprite = data.HeadStay;
-            StayMiddle.sprite = data.HeadConnect_Circle;
 
             LiningMiddle.sprite = data.HeadLining_Middle;
             LiningCircle.sprite = data.HeadLining_Circle;
@@ -349,9 +348,14 @@ public class Head : MonoBehaviour
             sequenceLiningMiddle.Kill();
         }
 
-        if (sequenceLiningMiddle != null)
+        if (sequenceLiningCircle != null)
         {
-            sequenceLiningMiddle.Kill();
+            sequenceLiningCircle.Kill();
+        }
+
+        if (sequenceLiningCircle2 != null)
+        {
+            sequenceLiningCircle2.Kill();
         }
 
         if (sequenceConnectCircle != null)

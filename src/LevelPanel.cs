@@ -87,7 +87,7 @@ public class LevelPanel : MonoBehaviour
         }
 
         int allStar = data.GetLevelStar();
-        TextStar.text = allStar.ToString() + "/150";
+        TextStar.text = allStar.ToString() + "/" + data._levelCount;
     }
 
 

@@ -63,6 +63,11 @@ public class ShopPanel : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        NotificationDelegateCenter.DefaultCenter.removeEventListener(MsgEvent.MsgReflashGold, doEventReflash);
+    }
+
     public void ShowShowPanel()
     {
         gameObject.SetActive(true);

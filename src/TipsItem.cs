@@ -55,9 +55,14 @@ public class TipsItem : MonoBehaviour
 
     public void OnClickAds()
     {
-        // Hints are granted from inside the ad mediation callback, not when the button is pressed.
+        // Hints are granted from inside the ad mediation callback, not when the button is pressed,
+        // and only for a video watched to the end.
         AdsMediation.Instance.ShowRewardedVideo("Default", (bool isReward, string type, float amount) =>
         {
+            if (!isReward)
+            {
+                return;
+            }
             getTips();
         });
     }

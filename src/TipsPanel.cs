@@ -37,8 +37,8 @@ public class TipsPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Listeners are added on every enable, and Reflash reruns so the ad entry reflects whether a
-    /// rewarded video is ready right now.
+    /// Listeners are added on every enable and removed on disable, and Reflash reruns so the ad
+    /// entry reflects whether a rewarded video is ready right now.
     /// </summary>
     private void OnEnable()
     {
@@ -46,6 +46,12 @@ public class TipsPanel : MonoBehaviour
         NotificationDelegateCenter.DefaultCenter.addEventListener(MsgEvent.MsgReflashGold, doEventReflash);
 
         Reflash();
+    }
+
+    private void OnDisable()
+    {
+        NotificationDelegateCenter.DefaultCenter.removeEventListener(MsgEvent.MsgCloseTipsPanel, doEventCloseTipsPanel);
+        NotificationDelegateCenter.DefaultCenter.removeEventListener(MsgEvent.MsgReflashGold, doEventReflash);
     }
 
     // Start is called before the first frame update
@@ -92,6 +98,11 @@ public class TipsPanel : MonoBehaviour
                 var item = ListTips[Amount++];
                 item.InitGold(data);
             }
+        }
+        // Slots left over from an earlier, fuller fill are hidden.
+        for (var i = Amount; i < ListTips.Count; i++)
+        {
+            ListTips[i].gameObject.SetActive(false);
         }
     }
 

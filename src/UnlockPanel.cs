@@ -73,10 +73,11 @@ public class UnlockPanel : MonoBehaviour
         gameObject.SetActive(false);
         if (_CallBack != null)
         {
-            _CallBack();
-            // Cleared after the call, so the action runs at most once per show. A callback stored
-            // by a Show call made inside it is cleared as well.
+            // Cleared before the call, so the action runs at most once per show and a callback
+            // stored by a Show call made inside it is kept.
+            Callback callBack = _CallBack;
             _CallBack = null;
+            callBack();
         }
     }
     private void CloseAll()

@@ -109,7 +109,9 @@ public class AdsTest : SceneTest
 
         Do("CompletePanel.onClickConinue", "wait 2");
         Do(Solution(Mode.Easy, 2));
-        Do("wait 2", "CompletePanel.onClickDoubleMoney");
+        Do("wait 2", "ShowAdPlacementContent.WatchTo Skipped", "CompletePanel.onClickDoubleMoney");
+        Assert.Contains("CurrentMoney=10 AdsMoney=+40 | on: ShowMoneyRoot AdsMoneyRoot\n", Do("show").Replace("\r", ""));
+        Do("ShowAdPlacementContent.WatchTo Finished", "CompletePanel.onClickDoubleMoney");
         Assert.Contains("CurrentMoney=50 | on: ShowMoneyRoot\n", Do("show").Replace("\r", ""));
         Do("CompletePanel.onClickConinue");
         Assert.Equal(60, DataManager.GetGold());

@@ -36,6 +36,10 @@ public class GameTest : SceneTest
     {
         Load();
         StartLevel(1, 1);
+        Head[] heads = Engine.AllObjects().Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Head>()).Where(head => head != null && head.dotType == DotType.Head).ToArray();
+        Assert.Equal(8, heads.Length);
+        Assert.All(heads, head => Assert.Same(Configure.Instance.GetHeadData(head.colorType).HeadStay, head.StayMiddle.sprite));
+
         Do("touch 0 0", "drag 0 1 0 2");
         Assert.StartsWith("Rrr..|", Board());
         Tap tap = Active<Tap>();

@@ -29,6 +29,13 @@ public class GeneratorTest : SceneTest
             Engine.Frame();
             Assert.Equal(7, LoadCovering("Level/Hard/4").MatrixLength);
             Assert.Equal(5, LoadCovering("Level/Easy/9").MatrixLength);
+
+            MapConfigure twoColours = new MapConfigure { FilePath = "/Resources/Level/Two/", MatrixLength = 5, RandomCount = 200, MapCount = 1 };
+            twoColours.ListColor.Add(new PerMapConfigure { ColorLength = 2, Weight = 1 });
+            Directory.CreateDirectory(folder + twoColours.FilePath);
+            Engine.LoadScene(() => new GameObject("Algorithms").AddComponent<Algorithms>().ListMapConfigure.Add(twoColours));
+            Engine.Frame();
+            Assert.Equal(3, LoadCovering("Level/Two/0").ListDataLine.Count);
         }
         finally
         {

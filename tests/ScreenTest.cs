@@ -32,7 +32,7 @@ public class ScreenTest : SceneTest
         Assert.StartsWith("ModePanel", Do("show"));
         Do("DataManager.SaveData Easy 3 1", "DataManager.SaveData Easy 4 1", "DataManager.SaveData Easy 5 1", "UIManager.OnClickModeToStart", "wait 3", "UIManager.OnClickStartToMode", "wait 3", "ModeItem#3.Btn", "wait 3");
         string levels = Do("show");
-        Assert.StartsWith("LevelPanel TextStar=0/150", levels);
+        Assert.StartsWith("LevelPanel TextStar=0/5", levels);
         Assert.Equal(4, levels.Split('\n').Count(line => line.Contains("LevelItem") && line.EndsWith("on: Lock")));
         Assert.Contains("LevelItem TextLevel=5 | on: Lock", levels);
 
@@ -94,9 +94,15 @@ public class ScreenTest : SceneTest
         Do("UnlockPanel.BtnClose");
         Assert.Null(Active<TipsPanel>());
 
-        Do("UIManager.ShowTipsPanel", "TipsItem#3.OnClickAds", "wait 2", "UnlockPanel.BtnClose");
+        Do("UIManager.ShowTipsPanel", "ShowAdPlacementContent.WatchTo Skipped", "TipsItem#3.OnClickAds", "wait 2");
+        Assert.Equal(8, DataManager.GetTips());
+        Do("ShowAdPlacementContent.WatchTo Finished", "TipsItem#3.OnClickAds", "wait 2", "UnlockPanel.BtnClose");
         Assert.Equal(9, DataManager.GetTips());
         Assert.Null(Active<TipsPanel>());
+
+        AdsMediation.Instance.IsShutDownAll = true;
+        Do("UIManager.ShowTipsPanel", "wait 1");
+        Assert.DoesNotContain("AdsRoot", Do("show"));
     }
 
     [Fact]

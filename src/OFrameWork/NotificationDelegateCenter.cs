@@ -37,6 +37,15 @@ namespace OFrameWork
             list.Add(handler);
         }
 
+        public void removeEventListener(string name, NotificationDelegate handler)
+        {
+            List<NotificationDelegate> list;
+            if (listeners.TryGetValue(name, out list))
+            {
+                list.Remove(handler);
+            }
+        }
+
         public void dispatchEvent(string name)
         {
             dispatchEvent(name, null);

@@ -1,6 +1,7 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements, UnityEngine.Monetization): no ad network.
 // Placements are ready once Initialize has been called, a banner is only marked as shown, and a
-// shown video reports Finished at once. What an ad would show is printed.
+// shown video reports at once how the viewer left it: Finished unless WatchTo says otherwise. What
+// an ad would show is printed.
 using System;
 using System.Collections.Generic;
 
@@ -86,17 +87,25 @@ namespace UnityEngine.Monetization
         /// <summary>The placements shown, in order.</summary>
         public static List<string> Shown = new List<string>();
 
+        private static ShowResult viewer = ShowResult.Finished;
+
         public ShowAdPlacementContent(string placementId) : base(placementId)
         {
+        }
+
+        /// <summary>How the viewer leaves the videos shown from now on (the player's typed line).</summary>
+        public static void WatchTo(ShowResult result)
+        {
+            viewer = result;
         }
 
         public void Show(ShowAdFinishCallback finishCallback = null)
         {
             Shown.Add(placementId);
-            Console.WriteLine("[ads] " + placementId + " shown to the end");
+            Console.WriteLine("[ads] " + placementId + (viewer == ShowResult.Finished ? " shown to the end" : " shown, " + viewer));
             if (finishCallback != null)
             {
-                finishCallback(ShowResult.Finished);
+                finishCallback(viewer);
             }
         }
     }

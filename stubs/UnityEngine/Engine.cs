@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop: scene loading with fresh static state, Awake/OnEnable/Start/
-// Update in Unity's order, Instantiate and Destroy. Not part of Unity's API: the host (example/,
-// tests/) sets it up and drives the frames.
+// Update/OnDisable in Unity's order, Instantiate and Destroy. Not part of Unity's API: the host
+// (example/, tests/) sets it up and drives the frames.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -147,6 +147,14 @@ namespace UnityEngine
                 foreach (MonoBehaviour behaviour in Behaviours(new[] { go }))
                 {
                     Wake(behaviour);
+                }
+                return;
+            }
+            foreach (MonoBehaviour behaviour in go.components.OfType<MonoBehaviour>().Concat(Behaviours(go.transform.children.Select(t => t.gameObject))))
+            {
+                if (behaviour.awoken && behaviour.enabled && !behaviour.destroyed)
+                {
+                    Call(behaviour, "OnDisable");
                 }
             }
         }
