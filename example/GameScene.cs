@@ -62,7 +62,7 @@ public static class GameScene
         });
     }
 
-    private static MapConfigure Map(string path, int length, int count, params int[] colors)
+    public static MapConfigure Map(string path, int length, int count, params int[] colors)
     {
         MapConfigure map = new MapConfigure { FilePath = path, MatrixLength = length, RandomCount = 200, MapCount = count };
         map.ListColor = colors.Select(color => new PerMapConfigure { ColorLength = color, Weight = 1 }).ToList();

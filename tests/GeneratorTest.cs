@@ -30,8 +30,7 @@ public class GeneratorTest : SceneTest
             Assert.Equal(7, LoadCovering("Level/Hard/4").MatrixLength);
             Assert.Equal(5, LoadCovering("Level/Easy/9").MatrixLength);
 
-            MapConfigure twoColours = new MapConfigure { FilePath = "/Resources/Level/Two/", MatrixLength = 5, RandomCount = 200, MapCount = 1 };
-            twoColours.ListColor.Add(new PerMapConfigure { ColorLength = 2, Weight = 1 });
+            MapConfigure twoColours = GameScene.Map("/Resources/Level/Two/", 5, 1, 2);
             Directory.CreateDirectory(folder + twoColours.FilePath);
             Engine.LoadScene(() => new GameObject("Algorithms").AddComponent<Algorithms>().ListMapConfigure.Add(twoColours));
             Engine.Frame();
