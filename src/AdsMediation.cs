@@ -49,12 +49,12 @@ public class AdsMediation : MonoBehaviour, IAdsApater
     }
 
 	private void OnDestroy() {
-		for (int i = ListAdsConfig.Count, length = 0; length < i; ++length) {
-			AdsConfigure adsConfigure = ListAdsConfig[length];
+		for (int count = ListAdsConfig.Count, i = 0; i < count; ++i) {
+			AdsConfigure adsConfigure = ListAdsConfig[i];
 			adsConfigure.SortByWeight();
 			adsConfigure.CurShowInterval = adsConfigure.ShowInterval;
-			for (int j = adsConfigure.ListAds.Count, adsLength = 0; adsLength < j; ++adsLength) {
-				AdsBase adsBase = adsConfigure.ListAds[adsLength];
+			for (int adsCount = adsConfigure.ListAds.Count, j = 0; j < adsCount; ++j) {
+				AdsBase adsBase = adsConfigure.ListAds[j];
 				adsBase.Destroy();
 			}
 		}
@@ -62,8 +62,8 @@ public class AdsMediation : MonoBehaviour, IAdsApater
     // Update is called once per frame
     void Update()
     {
-        for (int i = ListAdsConfig.Count, length = 0; length < i; ++length) {
-			AdsConfigure adsConfigure = ListAdsConfig[length];
+        for (int count = ListAdsConfig.Count, i = 0; i < count; ++i) {
+			AdsConfigure adsConfigure = ListAdsConfig[i];
 			// Only positive values count down, and the value is clamped to 0 so a zero cooldown
 			// means ready.
 			if (adsConfigure.CurShowInterval > 0)
@@ -95,8 +95,8 @@ public class AdsMediation : MonoBehaviour, IAdsApater
 
         if (adsConfigure != null)
         {
-            for (int i = adsConfigure.ListAds.Count, length = 0; length < i; ++length) {
-            AdsBase adsBase = adsConfigure.ListAds[length];
+            for (int count = adsConfigure.ListAds.Count, i = 0; i < count; ++i) {
+            AdsBase adsBase = adsConfigure.ListAds[i];
                 if (adsBase.AdsLocation != location)
                 {
                     continue;
@@ -106,15 +106,15 @@ public class AdsMediation : MonoBehaviour, IAdsApater
         }
     }
     /// <summary>
-    /// Wraps varD to 0 once it reaches count, keeping the index in 0..count-1. Example: count 3,
-    /// varD 2 becomes 0.
+    /// Wraps index to 0 once it reaches count, keeping the index in 0..count-1. Example: count 3,
+    /// index 2 becomes 0.
     /// </summary>
-    private void VariableAddSelf(ref int varD, int count)
+    private void VariableAddSelf(ref int index, int count)
     {
-        varD = (varD+1);
-        if (varD >= count)
+        index = index + 1;
+        if (index >= count)
         {
-            varD = 0;
+            index = 0;
         }
     }
 
@@ -135,10 +135,10 @@ public class AdsMediation : MonoBehaviour, IAdsApater
             var count = adsConfigure.ListAds.Count;
             var index = adsConfigure.LastShowIndex;
             Debug.Log("Count :" + count + " index:" + index);
-            int length = 0;
+            int tried = 0;
             // Comparing before the post-increment runs the body exactly count times, so no
             // provider is visited twice and an empty list shows nothing.
-            while (count > length++)
+            while (count > tried++)
             {
                 AdsBase adsBase = adsConfigure.ListAds[index];
                 adsBase.Dump();
@@ -198,8 +198,8 @@ public class AdsMediation : MonoBehaviour, IAdsApater
             }
             var count = adsConfigure.ListAds.Count;
             var index = adsConfigure.LastShowIndex;
-            int length = 0;
-            while (count > length++)
+            int tried = 0;
+            while (count > tried++)
             {
                 AdsBase adsBase = adsConfigure.ListAds[index];
                 VariableAddSelf(ref index, count);
@@ -234,8 +234,8 @@ public class AdsMediation : MonoBehaviour, IAdsApater
         AdsConfigure banner = GetConfigByType(AdsType.Banner);
         if (banner != null)
         {
-            for (int i = banner.ListAds.Count, length = 0; length < i; ++length) {
-                AdsBase adsBase = banner.ListAds[length];
+            for (int count = banner.ListAds.Count, i = 0; i < count; ++i) {
+                AdsBase adsBase = banner.ListAds[i];
                 Vector2 size = adsBase.GetBannerSize();
                 if (size.x > vector.x)
                 {
@@ -272,12 +272,12 @@ public class AdsMediation : MonoBehaviour, IAdsApater
     /// </summary>
     public void Initialize()
     {
-        for (int i = ListAdsConfig.Count, length = 0; length < i; ++length) {
-            AdsConfigure adsConfigure = ListAdsConfig[length];
+        for (int count = ListAdsConfig.Count, i = 0; i < count; ++i) {
+            AdsConfigure adsConfigure = ListAdsConfig[i];
             adsConfigure.SortByWeight();
             adsConfigure.CurShowInterval = adsConfigure.ShowInterval;
-            for (int j = adsConfigure.ListAds.Count, adsLength = 0; adsLength < j; ++adsLength) {
-                AdsBase adsBase = adsConfigure.ListAds[adsLength];
+            for (int adsCount = adsConfigure.ListAds.Count, j = 0; j < adsCount; ++j) {
+                AdsBase adsBase = adsConfigure.ListAds[j];
                 adsBase.Initialize();
             }
         }
@@ -308,8 +308,8 @@ public class AdsMediation : MonoBehaviour, IAdsApater
 		AdsConfigure config = GetConfigByType(AdsType.Banner);
         if (config != null)
         {
-            for (int i = config.ListAds.Count, length = 0; length < i; ++length) {
-                AdsBase adsBase = config.ListAds[length];
+            for (int count = config.ListAds.Count, i = 0; i < count; ++i) {
+                AdsBase adsBase = config.ListAds[i];
                 if (adsBase.AdsLocation != location)
                 {
                     continue;
@@ -352,8 +352,7 @@ public class AdsMediation : MonoBehaviour, IAdsApater
     public bool IsBannerReady(string location = "Default")
     {
         AdsConfigure config = GetConfigByType(AdsType.Banner);
-        bool show = IsAdsReady(config, location);
-        return show;
+        return IsAdsReady(config, location);
     }
        
     /// <summary>
