@@ -70,9 +70,9 @@ public class CompletePanel : MonoBehaviour
             });
         }
 
-        Sequence bb = DOTween.Sequence();
-        bb.AppendInterval(0.25f);
-        bb.AppendCallback(() =>
+        Sequence sequenceSound = DOTween.Sequence();
+        sequenceSound.AppendInterval(0.25f);
+        sequenceSound.AppendCallback(() =>
         {
             AudioManager.SharedInstance.PlaySound("success");
         });

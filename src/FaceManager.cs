@@ -126,8 +126,8 @@ public class FaceManager : MonoBehaviour
         }
         catch (System.Exception ex)
         {
-            System.Diagnostics.StackTrace ss = new System.Diagnostics.StackTrace();
-            OFrameWork.Log.E(ss.GetFrame(0) + ex.Message);
+            System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace();
+            OFrameWork.Log.E(stackTrace.GetFrame(0) + ex.Message);
         }
     }
 

@@ -76,10 +76,10 @@ public class FacePanel : MonoBehaviour
         sequence.Append(Root.transform.DOScale(1.2f, 0.25f).SetEase(Ease.OutSine));
         sequence.Append(Root.transform.DOScale(0f, 0.25f).SetEase(Ease.InOutSine));
 
-        Sequence bb = DOTween.Sequence();
-        bb.AppendInterval(0.5f);
-        bb.Append(BgImage.DOFade(0, 0.6f));
-        bb.AppendCallback(() =>
+        Sequence sequenceBg = DOTween.Sequence();
+        sequenceBg.AppendInterval(0.5f);
+        sequenceBg.Append(BgImage.DOFade(0, 0.6f));
+        sequenceBg.AppendCallback(() =>
         {
             gameObject.SetActive(false);
         });

@@ -37,9 +37,9 @@ public class GuidePanel : MonoBehaviour
 
         // The backdrop starts fading at 0.25 seconds, halfway through the 0.4 second shrink, and
         // the panel hides only after the fade ends.
-        Sequence bb = DOTween.Sequence();
-        bb.AppendInterval(0.25f);
-        bb.Append(BgImage.DOFade(0, 0.4f));
-        bb.AppendCallback(() => { gameObject.SetActive(false); });
+        Sequence sequenceBg = DOTween.Sequence();
+        sequenceBg.AppendInterval(0.25f);
+        sequenceBg.Append(BgImage.DOFade(0, 0.4f));
+        sequenceBg.AppendCallback(() => { gameObject.SetActive(false); });
     }
 }

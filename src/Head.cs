@@ -327,9 +327,9 @@ public class Head : MonoBehaviour
             sequence.SetLoops(-1);
         }
 
-        Sequence sequence1 = DOTween.Sequence();
+        Sequence sequenceFace = DOTween.Sequence();
         {
-            sequence1.Append(FaceRoot.transform.DOScale(0.45f, 0.2f));
+            sequenceFace.Append(FaceRoot.transform.DOScale(0.45f, 0.2f));
         }
     }
 

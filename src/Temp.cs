@@ -35,16 +35,16 @@ public class Temp : MonoBehaviour
         sequence.Append(circle.transform.DOScale(Vector3.one * MaxCircle, t2 + t1));
         sequence.AppendCallback(Loop);
 
-        Sequence aa = DOTween.Sequence();
+        Sequence sequenceFade = DOTween.Sequence();
         // A zero-length fade snaps the ring to full alpha before it holds for t1 and fades over
         // t2, matching the t1 + t2 scale time.
-        aa.Append(circle.DOFade(1, 0));
-        aa.AppendInterval(t1);
-        aa.Append(circle.DOFade(0, t2));
+        sequenceFade.Append(circle.DOFade(1, 0));
+        sequenceFade.AppendInterval(t1);
+        sequenceFade.Append(circle.DOFade(0, t2));
 
 
-        Sequence bb = DOTween.Sequence();
-        bb.Append(middle.DOScale(Vector3.one * MaxMiddle, t1));
-        bb.Append(middle.DOScale(Vector3.one * MinMiddle, t2));
+        Sequence sequenceMiddle = DOTween.Sequence();
+        sequenceMiddle.Append(middle.DOScale(Vector3.one * MaxMiddle, t1));
+        sequenceMiddle.Append(middle.DOScale(Vector3.one * MinMiddle, t2));
     }
 }

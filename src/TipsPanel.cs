@@ -118,10 +118,10 @@ public class TipsPanel : MonoBehaviour
         // The fade waits 0.25 s, just past the scale-up phase, then takes 0.4 s. The object is
         // deactivated only after it finishes, at about 0.65 s, so the shrink, which ends at 0.4 s,
         // plays out fully.
-        var sequence1 = DOTween.Sequence();
-        sequence1.AppendInterval(0.25f);
-        sequence1.Append(BgImage.DOFade(0f, 0.4f));
-        sequence1.AppendCallback(() => {
+        var sequenceBg = DOTween.Sequence();
+        sequenceBg.AppendInterval(0.25f);
+        sequenceBg.Append(BgImage.DOFade(0f, 0.4f));
+        sequenceBg.AppendCallback(() => {
             gameObject.SetActive(false);
         });
 
