@@ -104,7 +104,7 @@ public class Configure : MonoBehaviour
     /// </summary>
     public DotViewData GetDotViewData(DotType dotType, LineDirection lineDirection, ColorType color, ref float rotation)
     {
-        rotation = getLineData(lineDirection);
+        rotation = getLineRotation(lineDirection);
         for (int i = 0; i < ListDotView.Count; i++)
         {
             if (ListDotView[i].color == color)
@@ -116,7 +116,7 @@ public class Configure : MonoBehaviour
         return null;
     }
 
-    private float getLineData(LineDirection lineDirection)
+    private float getLineRotation(LineDirection lineDirection)
     {
         for (int i = 0; i < ListLineView.Count; i++)
         {
