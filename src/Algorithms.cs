@@ -377,7 +377,7 @@ public class Algorithms : MonoBehaviour
             //交换颜色和列表
             Grid new_grid = target.grid;
             new_grid.ListFlow.Remove(new_grid);
-            new_grid.color = targetNe.color; ;
+            new_grid.color = targetNe.color;
             new_grid.ListFlow = targetNe.ListFlow;
 
             // The moved cell attaches to whichever end the neighbour occupies, so the cells in the

@@ -182,8 +182,7 @@ public class Flow
                         cb = new Callback(
                         ()=>
                         {
-                            Head h = EndHead;
-                            h.ConnectFaceFrontAnimation(new Callback(
+                            EndHead.ConnectFaceFrontAnimation(new Callback(
                                 ()=>
                                 {
                                     this.ConnectAnimation(EndHead);

@@ -131,7 +131,7 @@ public class ModeItem : MonoBehaviour
         
             Sequence sequence  = DOTween.Sequence();
 
-            sequence.AppendInterval((delay));
+            sequence.AppendInterval(delay);
 
             sequence.Append(Frame.transform.DOLocalMoveX(0, 1.25f
             ).SetEase(Ease.OutBack ) );
@@ -152,7 +152,7 @@ public class ModeItem : MonoBehaviour
 
             Sequence sequence  = DOTween.Sequence();
 
-            sequence.AppendInterval((delay));
+            sequence.AppendInterval(delay);
 
             sequence.Append(
                 Frame.transform.DOLocalMoveX(x, 1.25f).

@@ -18,7 +18,7 @@ public class OffsetScene : MonoBehaviour
     void Start()
     {
 
-        float localScenceY = (ListObject[0]).transform.localPosition.y;
+        float localScenceY = ListObject[0].transform.localPosition.y;
         // The 0.01 factor assumes 100 pixels per unit, so a 1920-pixel sprite is 19.2 units wide.
         width = ListObject[0].sprite.rect.width * 0.01f;
 
@@ -26,7 +26,7 @@ public class OffsetScene : MonoBehaviour
 
         for (int i = 0; i < ListObject.Count; i++)
         {
-            (ListObject[i]).transform.localPosition = new Vector3(width * i, localScenceY, 0);
+            ListObject[i].transform.localPosition = new Vector3(width * i, localScenceY, 0);
         }
     }
 
@@ -42,12 +42,12 @@ public class OffsetScene : MonoBehaviour
             SpriteRenderer right = null;
             for (int i = 0; i < ListObject.Count; i++)
             {
-                (ListObject[i]).transform.position += new Vector3(offset, 0, 0);
-                if (left == null || left.transform.localPosition.x > (ListObject[i]).transform.localPosition.x)
+                ListObject[i].transform.position += new Vector3(offset, 0, 0);
+                if (left == null || left.transform.localPosition.x > ListObject[i].transform.localPosition.x)
                 {
                     left = ListObject[i];
                 }
-                if (right == null || right.transform.localPosition.x < (ListObject[i]).transform.localPosition.x)
+                if (right == null || right.transform.localPosition.x < ListObject[i].transform.localPosition.x)
                 {
                     right = ListObject[i];
                 }
